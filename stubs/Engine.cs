@@ -75,8 +75,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            MonoBehaviour[] behaviours = objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray();
-            return behaviours.Where(b => Alive(b) && b.gameObject.activeSelf);
+            return Object.FindObjectsOfType<MonoBehaviour>().Where(b => Alive(b) && b.gameObject.activeSelf);
         }
 
         static bool Alive(Component component)
