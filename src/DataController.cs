@@ -136,7 +136,7 @@ public class DataController : MonoBehaviour
         if (!adsTurnedOff)
         {
             TimeSpan span = DateTime.Now.Subtract(lastAdWatchedTime);
-            if (span.Hours > showAdAfterHours)
+            if (span.TotalHours >= showAdAfterHours)
             {
                return true;
             }

@@ -15,7 +15,7 @@ public class FPSDisplay : MonoBehaviour
             fpsDisplay = this;
             return;
         }
-        Destroy(fpsDisplay);
+        Destroy(gameObject);
     }
 
     void Update()

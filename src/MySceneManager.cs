@@ -5,8 +5,9 @@ public class MySceneManager : MonoBehaviour
 {
     void Update()
     {
-        // GetKey is true every frame while held. Android's back button reports as Escape.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only in the frame the key goes down. Android's back button reports as
+        // Escape.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
 
             string sceneName = SceneManager.GetActiveScene().name;
@@ -54,11 +55,12 @@ public class MySceneManager : MonoBehaviour
         DataController.Instance.mapCompleted[DataController.Instance.mapIndex + 1] = true;
     }
     /// <summary>
-    /// Moves to the next level's data, then reloads the game scene. mapIndex+1 must be a valid
-    /// snakeData index.
+    /// Moves to the next level's data, then reloads the game scene. The last level has no next one.
     /// </summary>
     public void StartNextLevel()
     {
+        if (DataController.Instance.mapIndex + 1 >= DataController.Instance.snakeData.Length)
+            return;
         DataController.Instance.mapIndex++;
         DataController.Instance.currentSnakeData = DataController.Instance.GetSnakeData(DataController.Instance.mapIndex);
         RestartLevel();

@@ -32,13 +32,18 @@ public class SnakeData : ScriptableObject
             opList = opList.Where(c => c != '÷').ToArray();
             opList = opList.Where(c => c != '×').ToArray();
         }
+        // A level of × and ÷ alone keeps them, except ÷ at 0.
+        if (opList.Length == 0)
+        {
+            opList = allowedOperators.Where(c => c != '÷' || current == 1).ToArray();
+        }
 
         int randomIndex = Random.Range(0, opList.Length);
         char op = opList[randomIndex];
         // The bounds are read at the operator's index, so both lists need an entry for every
-        // position in opList.
-        int minValue = minRandomValue[randomIndex];
-        int maxValue = maxRandomValue[randomIndex];
+        // position in allowedOperators.
+        int minValue = minRandomValue[System.Array.IndexOf(allowedOperators, op)];
+        int maxValue = maxRandomValue[System.Array.IndexOf(allowedOperators, op)];
 
         // Without negatives the subtrahend is capped at current so the result stays at or above
         // zero. For example, current 7 with range 3..20 draws from 3 up to but excluding 7.

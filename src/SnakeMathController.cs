@@ -183,7 +183,7 @@ public class SnakeMathController : MonoBehaviour
         Time.timeScale = 1f;
         float timer = 3f;
         // The frame time is sampled once and reused as both the countdown step and the wait.
-        float dTime = Time.deltaTime;
+        float dTime = Time.unscaledDeltaTime;
 
         float speed = 50;
 
@@ -209,7 +209,8 @@ public class SnakeMathController : MonoBehaviour
         while (totalDistance > 0)
         {
             totalDistance += distance;
-            for (int i = 0; i < OCs.Length; i++)
+            // Pairs below snakeSegmentIndex were answered and destroyed.
+            for (int i = snakeSegmentIndex; i < OCs.Length; i++)
             {
                 OCs[i].ChangeYPosition(distance);
                 NCs[i].ChangeYPosition(distance);

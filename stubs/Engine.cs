@@ -38,6 +38,7 @@ namespace UnityEngine
         // A scene asked for during the frame is loaded at its end, and its objects started.
         public static void Frame()
         {
+            Time.frameScale = Time.timeScale;
             StartNew();
             foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started))
             {
@@ -57,6 +58,7 @@ namespace UnityEngine
             }
             Time.now += Time.deltaTime;
             Input.touches = new Touch[0];
+            Input.lastKeys = new List<KeyCode>(Input.keys);
             Input.keys.Clear();
             while (SceneManager.LoadPending())
             {
@@ -145,10 +147,17 @@ namespace UnityEngine
         public static float timeScale = 1;
         internal static double now;
         internal static double levelLoadTime;
+        internal static float frameScale = 1;
 
+        // As in Unity, the frame's time is scaled by the timeScale that held when the frame began.
         public static float deltaTime
         {
-            get { return Engine.frameTime * timeScale; }
+            get { return Engine.frameTime * frameScale; }
+        }
+
+        public static float unscaledDeltaTime
+        {
+            get { return Engine.frameTime; }
         }
 
         public static float timeSinceLevelLoad
@@ -176,11 +185,13 @@ namespace UnityEngine
         public Vector2 deltaPosition;
     }
 
-    // The start sets the touches and keys of the next frame; they last that frame only.
+    // The start sets the touches and keys of the next frame; they last that frame only. A key set
+    // in consecutive frames is held: it goes down in the first of them only.
     public static class Input
     {
         public static Touch[] touches = new Touch[0];
         public static List<KeyCode> keys = new List<KeyCode>();
+        internal static List<KeyCode> lastKeys = new List<KeyCode>();
 
         public static int touchCount
         {
@@ -199,7 +210,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return keys.Contains(key);
+            return keys.Contains(key) && !lastKeys.Contains(key);
         }
     }
 }

@@ -89,9 +89,15 @@ namespace UnityEngine
     {
         public GameObject gameObject;
 
+        // As in Unity, a destroyed object's transform can't be reached.
         public Transform transform
         {
-            get { return gameObject.transform; }
+            get
+            {
+                if (destroyed || gameObject.destroyed)
+                    throw new InvalidOperationException("The object of type " + GetType().Name + " has been destroyed.");
+                return gameObject.transform;
+            }
         }
 
         public T GetComponent<T>()

@@ -35,12 +35,12 @@ public class JobTests
     public void BackGoesFromLevelToMapToMenuThenQuits()
     {
         Play.NewGame();
-        Play.Run("press play", "tap 0", "key Escape");
+        Play.Run("press play", "tap 0", "key Escape", "key Escape", "key Escape");
         Assert.Equal("SnakeMathMap", Play.Scene);
-        Play.Run("key Escape");
+        Play.Run("wait 0", "key Escape");
         Assert.Equal("MainMenu", Play.Scene);
         Assert.False(Engine.quit);
-        Play.Run("key Escape");
+        Play.Run("wait 0", "key Escape");
         Assert.True(Engine.quit);
     }
 
@@ -93,9 +93,11 @@ public class JobTests
     {
         Play.NewGame();
         DataController.Instance.tutorialShowed = true;
-        Play.Run("press play", "tap 0", "wait 19.9");
+        Play.Run("press play", "tap 0");
+        Play.TypeAnswer();
+        Play.Run("wait 21.8");
         Assert.Equal(3, Hearts());
-        Play.Run("wait 0.1");
+        Play.Run("wait 0.2");
         Assert.Equal(2, Hearts());
         Play.Run("wait 10");
         CircleObject lowest = Object.FindObjectsOfType<CircleObject>().OrderBy(c => c.transform.position.y).First();
@@ -144,8 +146,11 @@ public class JobTests
         Play.Run("press next");
         Assert.Equal(1, DataController.Instance.mapIndex);
         Assert.Same(DataController.Instance.GetSnakeData(1), SnakeMathController.instante.snakeData);
+        DataController.Instance.mapCompleted[3] = true;
         Play.Run("press map");
         Assert.Equal(Color.white, LevelColor(1));
+        Play.Run("tap 3", "press next", "press map");
+        Assert.Equal("4", Play.Find<MapController>().mapButtons[3].levelNumber.text);
     }
 
     [Fact]

@@ -15,6 +15,8 @@ static class Play
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "snake-math-tests.json");
         if (!keepProgress)
             File.Delete(PlayerPrefs.path);
+        // Each game is a new launch of the app, whose statics start empty.
+        FPSDisplay.fpsDisplay = null;
         Game.Start();
     }
 

@@ -23,6 +23,9 @@ public class RulesTests
                     Assert.DoesNotContain(operation.Operator, "×÷");
             }
         }
+        SnakeData timesAndDivide = new SnakeData { allowedOperators = "×÷".ToCharArray(), minRandomValue = { 2, 2 }, maxRandomValue = { 4, 4 } };
+        Assert.Equal('×', timesAndDivide.GenerateNext(0).Operator);
+        Assert.InRange(timesAndDivide.GenerateNext(1).Apply(1), 1, 3);
     }
 
     [Fact]
