@@ -48,6 +48,12 @@ public class SnakeMathController : MonoBehaviour
         StartCoroutine(ShowTutorialPanel());
     }
 
+    private void OnDestroy()
+    {
+        // Leaving the level while the tutorial pauses it must not keep the game paused.
+        Time.timeScale = 1f;
+    }
+
     private void Update()
     {
         if(!isWon)

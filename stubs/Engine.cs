@@ -257,6 +257,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject o in Engine.objects.Where(o => !Engine.kept.Contains(o)))
             {
                 o.destroyed = true;
+                o.SendMessage("OnDestroy");
             }
             Engine.objects.RemoveAll(o => o.destroyed);
             active = new Scene { name = scenes[pending].Key, buildIndex = pending };

@@ -121,6 +121,10 @@ public class JobTests
         Play.Run("press restart", "wait 7");
         Assert.Equal(1, Time.timeScale);
         Assert.Null(Play.Named("tutorial panel"));
+
+        Play.NewGame();
+        Play.Run("press play", "tap 0", "wait 6", "press map");
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
