@@ -42,8 +42,9 @@ public class SnakeData : ScriptableObject
         char op = opList[randomIndex];
         // The bounds are read at the operator's index, so both lists need an entry for every
         // position in allowedOperators.
-        int minValue = minRandomValue[System.Array.IndexOf(allowedOperators, op)];
-        int maxValue = maxRandomValue[System.Array.IndexOf(allowedOperators, op)];
+        int opIndex = System.Array.IndexOf(allowedOperators, op);
+        int minValue = minRandomValue[opIndex];
+        int maxValue = maxRandomValue[opIndex];
 
         // Without negatives the subtrahend is capped at current so the result stays at or above
         // zero. For example, current 7 with range 3..20 draws from 3 up to but excluding 7.
