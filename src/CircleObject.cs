@@ -27,7 +27,7 @@ public class CircleObject : MonoBehaviour
 
         // The first circle to reach the snake head costs a life. MoveSnakeBack sets isMovingBack,
         // so the other circles don't.
-        SnakeMathController controller = SnakeMathController.instante;
+        SnakeMathController controller = SnakeMathController.Instance;
         if (!controller.isMovingBack && transform.position.y <= controller.snakeHead.transform.position.y)
         {
             controller.LoseLife();

@@ -20,7 +20,7 @@ public class DeleteButton : MonoBehaviour
         // press does nothing here.
         if(Time.timeSinceLevelLoad - timer > timeThreshold && isMouseDown)
         {
-            SnakeMathController.instante.inputField.ResetValue();
+            SnakeMathController.Instance.inputField.ResetValue();
             isMouseDown = false;
         }
     }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class SnakeMathController : MonoBehaviour
 {
-    public static SnakeMathController instante;
+    public static SnakeMathController Instance;
     [HideInInspector]
     public SnakeData snakeData;
     [HideInInspector]
@@ -33,7 +33,7 @@ public class SnakeMathController : MonoBehaviour
     private void Start()
     {
         // Assigned in Start, so other objects must not read it earlier.
-        instante = this;
+        Instance = this;
         snakeData = DataController.Instance.currentSnakeData;
         lifeLeft = snakeData.totalLife;
         snakeSegments = new SnakeSegment[snakeData.length];

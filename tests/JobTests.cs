@@ -102,7 +102,7 @@ public class JobTests
         Play.Run("wait 10");
         CircleObject lowest = Object.FindObjectsOfType<CircleObject>().OrderBy(c => c.transform.position.y).First();
         Assert.InRange(lowest.transform.position.y, 9.5f, 10.5f);
-        Assert.False(SnakeMathController.instante.isMovingBack);
+        Assert.False(SnakeMathController.Instance.isMovingBack);
         Play.Run("wait 60");
         Assert.Equal(0, Hearts());
         Assert.NotNull(Play.Named("lost panel"));
@@ -149,7 +149,7 @@ public class JobTests
         Assert.Equal("", Play.Find<ResultObject>().valueText.text);
         Play.Run("press next");
         Assert.Equal(1, DataController.Instance.mapIndex);
-        Assert.Same(DataController.Instance.GetSnakeData(1), SnakeMathController.instante.snakeData);
+        Assert.Same(DataController.Instance.GetSnakeData(1), SnakeMathController.Instance.snakeData);
         DataController.Instance.mapCompleted[3] = true;
         Play.Run("press map");
         Assert.Equal(Color.white, LevelColor(1));

@@ -82,7 +82,7 @@ public class RulesTests
         CircleObject lowest = Object.FindObjectsOfType<CircleObject>().OrderBy(c => c.transform.position.y).First();
         lowest.transform.position = new Vector3(0, 0.001f);
         Play.Run("wait 0", "wait 0");
-        Assert.Equal(2, SnakeMathController.instante.lifeLeft);
+        Assert.Equal(2, SnakeMathController.Instance.lifeLeft);
         Assert.Equal(2, Object.FindObjectsOfType<UnityEngine.UI.Image>().Count(i => i.gameObject.name == "heart"));
         Assert.True(lowest.transform.position.y > 0);
         Assert.Null(Play.Named("lost panel"));
