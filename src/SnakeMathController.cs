@@ -26,7 +26,7 @@ public class SnakeMathController : MonoBehaviour
 
     int snakeSegmentIndex = 0;
     SnakeSegment[] snakeSegments;
-    CircleObject[] OCs, NCs;
+    CircleObject[] operatorCircles, numberCircles;
 
     bool isWon = false;
 
@@ -40,8 +40,8 @@ public class SnakeMathController : MonoBehaviour
         totalValueField.SetText(snakeData.startingValue.ToString());
 
         // Two extra slots hold the blank tail circles made by CreateTail.
-        OCs = new CircleObject[snakeData.length + 2];
-        NCs = new CircleObject[snakeData.length + 2];
+        operatorCircles = new CircleObject[snakeData.length + 2];
+        numberCircles = new CircleObject[snakeData.length + 2];
 
         CalculateSnake(snakeData);
         InstantiateSnake();
@@ -73,8 +73,8 @@ public class SnakeMathController : MonoBehaviour
         {
             // A correct answer removes the lowest operator/number pair and shows the new running
             // total.
-            Destroy(OCs[snakeSegmentIndex].gameObject);
-            Destroy(NCs[snakeSegmentIndex].gameObject);
+            Destroy(operatorCircles[snakeSegmentIndex].gameObject);
+            Destroy(numberCircles[snakeSegmentIndex].gameObject);
            
             totalValueField.SetText(snakeSegments[snakeSegmentIndex].Answer.ToString());
             snakeSegmentIndex++;
@@ -108,13 +108,13 @@ public class SnakeMathController : MonoBehaviour
         for (int i = 0; i < snakeSegments.Length; i++)
         {
 
-            OCs[i] = Instantiate(operatorCirclePrefab).AddComponent<CircleObject>();
+            operatorCircles[i] = Instantiate(operatorCirclePrefab).AddComponent<CircleObject>();
             // Operators sit at whole units and numbers half a unit above them, so pair i occupies
             // y 10+i and 10.5+i.
-            OCs[i].SetCircle(snakeSegments[i].Operation.Operator.ToString(), snakeData.ySpeed, spawnPosition + new Vector3(0, i * 1), snakeSegments[i].Operation.OpColor);
+            operatorCircles[i].SetCircle(snakeSegments[i].Operation.Operator.ToString(), snakeData.ySpeed, spawnPosition + new Vector3(0, i * 1), snakeSegments[i].Operation.OpColor);
 
-            NCs[i] = Instantiate(numberCirclePrefab).AddComponent<CircleObject>();
-            NCs[i].SetCircle(snakeSegments[i].Operation.Number.ToString(), snakeData.ySpeed, spawnPosition + new Vector3(0, 0.5f + i * 1), snakeSegments[i].Operation.OpColor);
+            numberCircles[i] = Instantiate(numberCirclePrefab).AddComponent<CircleObject>();
+            numberCircles[i].SetCircle(snakeSegments[i].Operation.Number.ToString(), snakeData.ySpeed, spawnPosition + new Vector3(0, 0.5f + i * 1), snakeSegments[i].Operation.OpColor);
         }
 
         CreateTail(spawnPosition);
@@ -122,22 +122,22 @@ public class SnakeMathController : MonoBehaviour
 
     void CreateTail(Vector3 spawnPosition)
     {
-        float colorIntensity = 0.8f;
+        float scaleFactor = 0.8f;
         // The tail circles shrink step by step to 0.8, 0.7, 0.6 and 0.5 of the prefab scale.
         for (int i = snakeSegments.Length; i < snakeSegments.Length + 2; i++)
         {
 
-            OCs[i] = Instantiate(operatorCirclePrefab).AddComponent<CircleObject>();
-            OCs[i].transform.localScale *= colorIntensity;
-            OCs[i].SetCircle(string.Empty, snakeData.ySpeed, spawnPosition + new Vector3(0, i * 1), Color.white);
+            operatorCircles[i] = Instantiate(operatorCirclePrefab).AddComponent<CircleObject>();
+            operatorCircles[i].transform.localScale *= scaleFactor;
+            operatorCircles[i].SetCircle(string.Empty, snakeData.ySpeed, spawnPosition + new Vector3(0, i * 1), Color.white);
 
-            colorIntensity -= 0.1f;
+            scaleFactor -= 0.1f;
 
-            NCs[i] = Instantiate(numberCirclePrefab).AddComponent<CircleObject>();
-            NCs[i].transform.localScale *= colorIntensity;
-            NCs[i].SetCircle(string.Empty, snakeData.ySpeed, spawnPosition + new Vector3(0, 0.5f + i * 1), Color.white);
+            numberCircles[i] = Instantiate(numberCirclePrefab).AddComponent<CircleObject>();
+            numberCircles[i].transform.localScale *= scaleFactor;
+            numberCircles[i].SetCircle(string.Empty, snakeData.ySpeed, spawnPosition + new Vector3(0, 0.5f + i * 1), Color.white);
 
-            colorIntensity -= 0.1f;
+            scaleFactor -= 0.1f;
         }
     }
 
@@ -216,10 +216,10 @@ public class SnakeMathController : MonoBehaviour
         {
             totalDistance += distance;
             // Pairs below snakeSegmentIndex were answered and destroyed.
-            for (int i = snakeSegmentIndex; i < OCs.Length; i++)
+            for (int i = snakeSegmentIndex; i < operatorCircles.Length; i++)
             {
-                OCs[i].ChangeYPosition(distance);
-                NCs[i].ChangeYPosition(distance);
+                operatorCircles[i].ChangeYPosition(distance);
+                numberCircles[i].ChangeYPosition(distance);
             }
 
             yield return new WaitForEndOfFrame();
@@ -232,20 +232,20 @@ public class SnakeMathController : MonoBehaviour
     void StartYSpeed()
     {
         isMovingBack = false;
-        for (int i = 0; i < OCs.Length; i++)
+        for (int i = 0; i < operatorCircles.Length; i++)
         {
-            OCs[i].ySpeed = snakeData.ySpeed;
-            NCs[i].ySpeed = snakeData.ySpeed;
+            operatorCircles[i].ySpeed = snakeData.ySpeed;
+            numberCircles[i].ySpeed = snakeData.ySpeed;
         }
     }
 
     public void StopYSpeed()
     {
         isMovingBack = true;
-        for (int i = 0; i < OCs.Length; i++)
+        for (int i = 0; i < operatorCircles.Length; i++)
         {
-            OCs[i].ySpeed = 0;
-            NCs[i].ySpeed = 0;
+            operatorCircles[i].ySpeed = 0;
+            numberCircles[i].ySpeed = 0;
         }
     }
 
